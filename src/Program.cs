@@ -43,6 +43,7 @@ namespace Quanotra.Pain.Converter
         /// </returns>
         public static int Main(string[] args)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // Every failure, including a bad language argument, ends up in the catch block below
             // with exit code 2.
             try
@@ -510,7 +511,7 @@ namespace Quanotra.Pain.Converter
         private static string GetExceptionText(Exception e)
         {
             var builder = new StringBuilder();
-            builder.AppendLine(Resources.Texts.ErrorOccured + e.Message);
+            builder.AppendLine(string.Format(Resources.Texts.ErrorOccured, e.Message));
             // Walks the whole inner-exception chain, starting from the outer exception, so every
             // wrapped cause and its stack trace is logged. The outer message also appears twice:
             // once after the error prefix and once at the head of the chain.

@@ -284,10 +284,10 @@ namespace Quanotra.Pain.Converter.DtaToPain
 				// Codes must match exactly; a line with trailing text beyond the code falls to
 				// shared.
 				case "CHG/OUR":
-					return RestrictedChargeBearer.RoleOfTheInitiatingParty;
+					return RestrictedChargeBearer.DebtorPays;
 
 				case "CHG/BEN":
-					return RestrictedChargeBearer.BeneficaryOfTheTransaction;
+					return RestrictedChargeBearer.BeneficiaryPays;
 
 				default:
 					return RestrictedChargeBearer.Shared;

@@ -75,7 +75,7 @@ namespace Quanotra.Pain.Converter.DtaToPain
         /// <summary>
         /// Returns null when the optional block is absent, so callers that trim must allow null.
         /// </summary>
-        protected string GetStringAt(int blockIndex, int charIndex, int length)
+        protected string GetStringAt(int blockIndex, int index, int length)
         {
             var block = this.blocks[blockIndex];
             
@@ -84,14 +84,14 @@ namespace Quanotra.Pain.Converter.DtaToPain
                 return null;
             }
             
-            return block.GetStringAt(charIndex, length);
+            return block.GetStringAt(index, length);
         }
 
         /// <summary>
         /// Reads nbLines consecutive fields of equal width, e.g. start 2 with width 20 covers
         /// characters 2 to 81. Blank fields are skipped and trailing spaces are cut.
         /// </summary>
-        protected IEnumerable<string> GetStringsAt(int blockIndex, int charIndex, int nbLines, int length)
+        protected IEnumerable<string> GetStringsAt(int blockIndex, int index, int nbLines, int length)
         {
             var block = this.blocks[blockIndex];
             
@@ -102,7 +102,7 @@ namespace Quanotra.Pain.Converter.DtaToPain
 
             for (var i = 0; i < nbLines; i++)
             {
-                var currentCharIndex = charIndex + i * length;
+                var currentCharIndex = index + i * length;
                 
                 var line = this.GetStringAt(blockIndex, currentCharIndex, length);
                 

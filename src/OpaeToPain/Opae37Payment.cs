@@ -111,20 +111,20 @@ namespace Quanotra.Pain.Converter.OpaeToPain
 
 		/// <summary>
 		/// Only the exact codes "OUR" and "BEN" are mapped. Any other value, including a blank one,
-		/// falls back to Standard.
+		/// falls back to Shared.
 		/// </summary>
 		private RestrictedChargeBearer GetChargeBearer()
 		{
 			switch (this.Opae37Part.Charges)
 			{
 				case "OUR":
-					return RestrictedChargeBearer.Our;
+					return RestrictedChargeBearer.DebtorPays;
 
 				case "BEN":
-					return RestrictedChargeBearer.IsBen;
+					return RestrictedChargeBearer.BeneficiaryPays;
 
 				default:
-					return RestrictedChargeBearer.Standard;
+					return RestrictedChargeBearer.Shared;
 			}
 		}
 

@@ -63,13 +63,13 @@ namespace Quanotra.Pain.Converter.OpaeToPain
 
 
 		/// <summary>
-		/// Returns Salary for every record of a salary run and null otherwise, so that non-salary
+		/// Returns SalaryPayment for every record of a salary run and null otherwise, so that non-salary
 		/// payments carry no purpose.
 		/// </summary>
 		protected PaymentPurpose? GetPaymentPurpose()
 		{
 			if (this.isCresusSalary)
-				return PaymentPurpose.Salary;
+				return PaymentPurpose.SalaryPayment;
 			else
 				return null;
 		}

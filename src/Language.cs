@@ -1,0 +1,11 @@
+namespace Quanotra.Pain.Converter
+{
+    /// <summary>
+    /// The languages the program reports in.
+    /// </summary>
+    internal enum Language
+    {
+        French,
+        German,
+    }
+}
