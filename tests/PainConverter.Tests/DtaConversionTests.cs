@@ -14,16 +14,6 @@ namespace Quanotra.Pain.Converter.Tests
     /// </summary>
     public class DtaConversionTests
     {
-        /// <summary>
-        /// The leaf elements of an element, in order, as name=value; an attribute's value follows
-        /// the name behind @.
-        /// </summary>
-        internal static string Flatten(XElement element)
-        {
-            return string.Join(" ", element.Descendants().Where(e => !e.HasElements).Select(e =>
-                e.Name.LocalName + string.Concat(e.Attributes().Select(a => "@" + a.Value)) + "=" + e.Value));
-        }
-
         [Theory]
         [InlineData("FR")]
         [InlineData("DE")]
@@ -35,7 +25,7 @@ namespace Quanotra.Pain.Converter.Tests
             var document = XDocument.Load(run.OutputFile);
             var header = document.Descendants(Records.Pain + "GrpHdr").Single();
             Assert.Matches("^CRE-[A-Za-z0-9+/]{22}:MSG1$", header.Element(Records.Pain + "MsgId").Value);
-            Assert.EndsWith("NbOfTxs=10 CtrlSum=3973.95 Nm=Muster AG Nm=Buchhaltung Othr=1.0", DtaConversionTests.Flatten(header));
+            Assert.EndsWith("NbOfTxs=10 CtrlSum=3973.95 Nm=Muster AG Nm=Buchhaltung Othr=1.0", Records.Flatten(header));
             var debtor = "Nm=Muster AG IBAN=CH9300762011623852957 Cd=CHBCC MmbId=762";
             Assert.Equal(new[]
             {
@@ -50,7 +40,7 @@ namespace Quanotra.Pain.Converter.Tests
                 "PMTINF-9 TRF true 1 700.70 2026-12-22 " + debtor,
             }, document.Descendants(Records.Pain + "PmtInf").Select(p => string.Join(" ",
                 p.Elements().TakeWhile(e => e.Name.LocalName != "Dbtr").Select(e => e.Value)) + " " +
-                DtaConversionTests.Flatten(new XElement("Debtor", p.Elements().Skip(6).Take(3)))));
+                Records.Flatten(new XElement("Debtor", p.Elements().Skip(6).Take(3)))));
             Assert.Equal(new[]
             {
                 "EndToEndId=00001000001 Prtry=CH01 InstdAmt@CHF=150.25 Id=010001628 Ref=210000000003139471430009017",
@@ -72,7 +62,7 @@ namespace Quanotra.Pain.Converter.Tests
                     "AdrLine=9490 Vaduz IBAN=LI21088100002324013AA Ustrd=INV-2026-9",
                 "EndToEndId=00001000010 InstdAmt@EUR=700.70 ChrgBr=SHAR BIC=COBADEFFXXX Nm=Karl Braun " +
                     "AdrLine=10115 Berlin IBAN=DE89370400440532013000 Ustrd=Auftrag 12",
-            }, document.Descendants(Records.Pain + "CdtTrfTxInf").Select(DtaConversionTests.Flatten));
+            }, document.Descendants(Records.Pain + "CdtTrfTxInf").Select(Records.Flatten));
         }
 
         /// <summary>
@@ -102,8 +92,8 @@ namespace Quanotra.Pain.Converter.Tests
                 Records.Line(128, (0, "02"), (2, "Muster AG")),
                 Records.Line(128, (0, "03"), (2, "/C/"), (5, "010001628"), (94, "000000000003139471430009017")));
 
-            Assert.Contains("Id=12345 Ref=123456789012345", DtaConversionTests.Flatten(payments[0]));
-            Assert.Contains("Id=010001628 Ref=3139471430009017", DtaConversionTests.Flatten(payments[1]));
+            Assert.Contains("Id=12345 Ref=123456789012345", Records.Flatten(payments[0]));
+            Assert.Contains("Id=010001628 Ref=3139471430009017", Records.Flatten(payments[1]));
         }
 
         [Fact]
@@ -129,7 +119,7 @@ namespace Quanotra.Pain.Converter.Tests
                 Records.Line(128, (0, "05"), (2, "Invoice 57")),
                 Records.Line(128, (0, "06"), (2, "CHG/OUR extra"))).Single();
 
-            Assert.Contains("ChrgBr=SHAR", DtaConversionTests.Flatten(payment));
+            Assert.Contains("ChrgBr=SHAR", Records.Flatten(payment));
         }
 
         [Fact]

@@ -22,9 +22,9 @@ namespace Quanotra.Pain.Converter.Tests
             Assert.Equal(0, run.ExitCode);
             var document = XDocument.Load(run.OutputFile);
             Assert.EndsWith("NbOfTxs=7 CtrlSum=2016.60 Nm=Muster AG Nm=Salaires Othr=1.0",
-                DtaConversionTests.Flatten(document.Descendants(Records.Pain + "GrpHdr").Single()));
+                Records.Flatten(document.Descendants(Records.Pain + "GrpHdr").Single()));
             Assert.All(document.Descendants(Records.Pain + "PmtInf"), p => Assert.Contains(
-                "Nm=Muster AG Id=010001628 BIC=POFICHBEXXX", DtaConversionTests.Flatten(p)));
+                "Nm=Muster AG Id=010001628 BIC=POFICHBEXXX", Records.Flatten(p)));
             Assert.Equal(new[]
             {
                 "EndToEndId=000001 Prtry=CH02 Cd=SALA InstdAmt@CHF=123.55 Nm=Verein Sport PstCd=1000 TwnNm=Lausanne " +
@@ -40,7 +40,7 @@ namespace Quanotra.Pain.Converter.Tests
                     "TwnNm=New York Ctry=US Id=123456789 Ustrd=Invoice 9",
                 "EndToEndId=000007 Cd=SALA InstdAmt@EUR=700.70 ChrgBr=CRED Nm=Commerzbank PstCd=60311 " +
                     "TwnNm=Frankfurt Ctry=DE Nm=Karl Braun PstCd=10115 TwnNm=Berlin Ctry=DE IBAN=DE89370400440532013000",
-            }, document.Descendants(Records.Pain + "CdtTrfTxInf").Select(DtaConversionTests.Flatten));
+            }, document.Descendants(Records.Pain + "CdtTrfTxInf").Select(Records.Flatten));
         }
 
         [Theory]
@@ -63,7 +63,7 @@ namespace Quanotra.Pain.Converter.Tests
         {
             var file = new FileInfo(Records.WriteFile(records, Encoding.Latin1));
             return OpaePayment.ReadOpaePayments(file, false)
-                .Select(p => DtaConversionTests.Flatten(p.GetPayment().ToXml())).ToArray();
+                .Select(p => Records.Flatten(p.GetPayment().ToXml())).ToArray();
         }
 
         [Fact]

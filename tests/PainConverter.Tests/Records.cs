@@ -164,11 +164,29 @@ namespace Quanotra.Pain.Converter.Tests
         }
 
         /// <summary>
+        /// The path of a new file in the temporary folder, with the given extension.
+        /// </summary>
+        private static string NewTempPath(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), "PainConverter.Tests." + Guid.NewGuid().ToString("N") + extension);
+        }
+
+        /// <summary>
+        /// The leaf elements of an element, in order, as name=value; an attribute's value follows
+        /// the name behind @.
+        /// </summary>
+        public static string Flatten(XElement element)
+        {
+            return string.Join(" ", element.Descendants().Where(e => !e.HasElements).Select(e =>
+                e.Name.LocalName + string.Concat(e.Attributes().Select(a => "@" + a.Value)) + "=" + e.Value));
+        }
+
+        /// <summary>
         /// Writes the lines into a new temporary file, in the given encoding, and gives its path.
         /// </summary>
         public static string WriteFile(IEnumerable<string> lines, Encoding encoding)
         {
-            var path = Path.Combine(Path.GetTempPath(), "PainConverter.Tests." + Guid.NewGuid().ToString("N"));
+            var path = Records.NewTempPath("");
             File.WriteAllText(path, string.Join("\r\n", lines) + "\r\n", encoding);
             return path;
         }
@@ -182,8 +200,8 @@ namespace Quanotra.Pain.Converter.Tests
             string inputFile, string fileType = "DTA", string messageIdentification = "MSG1",
             string softwareName = "Buchhaltung", string outputFile = null)
         {
-            var errorFile = Path.Combine(Path.GetTempPath(), "PainConverter.Tests." + Guid.NewGuid().ToString("N") + ".log");
-            outputFile = outputFile ?? Path.Combine(Path.GetTempPath(), "PainConverter.Tests." + Guid.NewGuid().ToString("N") + ".xml");
+            var errorFile = Records.NewTempPath(".log");
+            outputFile = outputFile ?? Records.NewTempPath(".xml");
             var console = Records.RunMain(language, errorFile, inputFile, outputFile, fileType, messageIdentification,
                 "Muster AG", softwareName, "1.0");
             return (console.ExitCode, console.Output, errorFile, outputFile);
