@@ -95,7 +95,7 @@ namespace Quanotra.Pain.Converter.Resources
 		}
 		
 		/// <summary>
-		///   Recherche une chaîne localisée semblable à Erreur lors de la lecture du langage XML de sortie..
+		///   Recherche une chaîne localisée semblable à Erreur lors de la lecture de la langue..
 		/// </summary>
 		internal static string ErrorParseLangage {
 			get {

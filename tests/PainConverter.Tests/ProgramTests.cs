@@ -65,7 +65,7 @@ namespace Quanotra.Pain.Converter.Tests
             var run = Records.RunMain("IT", "error.log", "input.dta", "output.xml", "DTA", "MSG1", "Muster AG", "Buchhaltung", "1.0");
 
             Assert.Equal(2, run.ExitCode);
-            Assert.StartsWith("Une erreur est survenue : Erreur lors de la lecture du langage XML de sortie.\n", run.Output);
+            Assert.StartsWith("Une erreur est survenue : Erreur lors de la lecture de la langue.\n", run.Output);
         }
     }
 }
