@@ -15,14 +15,13 @@ namespace Quanotra.Pain.Converter.Tools
         /// <summary>
         /// Matches a character outside the SWIFT character set.
         /// </summary>
-        private static readonly Regex nonSwiftCharacter = new Regex(@"[^a-zA-Z0-9/\-?:().,'+ ]");
+        private static readonly Regex nonSwiftCharacter = new Regex("[^" + CheckedText.SwiftCharacters + "]");
 
         /// <summary>
         /// Matches a character outside the extended SWIFT character set.
         /// </summary>
         private static readonly Regex nonExtendedSwiftCharacter = new Regex(
-            @"[^a-zA-Z0-9/\-?:().,'+ !""#%&*;<>÷=@_$£\[\]{}\\`´~" +
-            "àáâäçèéêëìíîïñòóôöùúûüýßÀÁÂÄÇÈÉÊËÌÍÎÏÒÓÔÖÙÚÛÜÑ]");
+            "[^" + CheckedText.ExtendedSwiftCharacters + "]");
 
         public static bool IsNullOrWhiteSpace(this string value)
         {
