@@ -249,12 +249,9 @@ namespace Quanotra.Pain.Converter
         {
             try
             {
-                // Builds "CRE-" plus a random compact GUID, a colon and the user's id, so each run
-                // gets a different identification. The prefix, the 22-character GUID and the colon
-                // take 27 characters, which leaves at most 8 characters of args[5] within the
-                // 35-character limit. A longer id makes construction fail.
-                var messageIdentificationString = "CRE-" + GetCompactGuid() +
-                    ":" + args[5];
+                // The user's id is the identification, which the caller keeps unique; it may
+                // take up to 35 characters. A longer id makes construction fail.
+                var messageIdentificationString = args[5];
                 return new SwiftString1To35(messageIdentificationString);
             }
             catch (Exception e)

@@ -24,7 +24,7 @@ namespace Quanotra.Pain.Converter.Tests
             Assert.Equal(0, run.ExitCode);
             var document = XDocument.Load(run.OutputFile);
             var header = document.Descendants(Records.Pain + "GrpHdr").Single();
-            Assert.Matches("^CRE-[A-Za-z0-9+/]{22}:MSG1$", header.Element(Records.Pain + "MsgId").Value);
+            Assert.Equal("MSG1", header.Element(Records.Pain + "MsgId").Value);
             Assert.EndsWith("NbOfTxs=10 CtrlSum=3973.95 Nm=Muster AG Nm=Buchhaltung Othr=1.0", Records.Flatten(header));
             var debtor = "Nm=Muster AG IBAN=CH9300762011623852957 Cd=CHBCC MmbId=762";
             Assert.Equal(new[]

@@ -53,8 +53,8 @@ namespace Quanotra.Pain.Converter.Tests
             Assert.StartsWith("Ein Fehler ist aufgetreten: Fehler beim Lesen des Eingabedateityps: XML\n",
                 Records.Run("DE", input, fileType: "XML").Output);
             Assert.StartsWith("Une erreur est survenue : Erreur lors de la lecture du numéro d'identification.\n",
-                Records.Run("FR", input, messageIdentification: "123456789").Output);
-            Assert.Equal(0, Records.Run("FR", input, messageIdentification: "12345678").ExitCode);
+                Records.Run("FR", input, messageIdentification: new string('M', 36)).Output);
+            Assert.Equal(0, Records.Run("FR", input, messageIdentification: "VIREMENTS-SALAIRES-2026-12-13-00001").ExitCode);
         }
 
         [Fact]
