@@ -261,6 +261,20 @@ namespace Quanotra.Pain.Converter
         }
 
         /// <summary>
+        /// Gets the compact guid.
+        /// </summary>
+        /// <returns>The compact guid.</returns>
+        private static string GetCompactGuid()
+        {
+            // The 16 GUID bytes encode to 24 Base64 characters ending in "==". Removing the
+            // padding leaves 22 characters, which may include "+" and "/".
+            var guid = Guid.NewGuid();
+            var guid64 = guid.ToByteArray();
+            var guid64Text = Convert.ToBase64String(guid64);
+            return guid64Text.Replace("=", "");
+        }
+
+        /// <summary>
         /// Gets the name of the sender.
         /// </summary>
         /// <param name="args">The program arguments.</param>
